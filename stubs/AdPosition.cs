@@ -1,0 +1,2 @@
+// Stand-in for the ads plugin's type that AdsManagerScript.ShowAds takes; nothing uses it.
+public enum AdPosition { }
