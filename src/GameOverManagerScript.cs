@@ -175,6 +175,7 @@ public class GameOverManagerScript : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Escape))
         {
             SoundManagerScript.singleton.PlaySound("click");
+            Common.isGamePaused = false;
             CameraFade.StartAlphaFade(Common.fadeColor, false, 1f, 0f, () => { Application.LoadLevel("MenuScene"); });
         }
     }
