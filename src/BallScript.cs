@@ -45,11 +45,6 @@ public class BallScript : MonoBehaviour
 		}
 	}
 
-	void OnDestroy()
-	{
-		RefreshFreePositions();
-	}
-
 	public void SetBallValue(int value)
 	{
 		ballValue = value;
