@@ -5,10 +5,7 @@ using System.Collections.Generic;
 
 public enum UnibillState { SUCCESS }
 
-public class PurchasableItem
-{
-	public string Id;
-}
+public class PurchasableItem { }
 
 public static class Unibiller
 {
@@ -38,7 +35,7 @@ public static class Unibiller
 	public static void initiatePurchase(string id)
 	{
 		askedFor = id;
-		onPurchaseFailed?.Invoke(new PurchasableItem { Id = id });
+		onPurchaseFailed?.Invoke(new PurchasableItem());
 	}
 
 	// A test's own call only: what the store would answer had the player paid.
@@ -47,7 +44,7 @@ public static class Unibiller
 		if (askedFor == null)
 			return;
 		purchases[askedFor] = GetPurchaseCount(askedFor) + 1;
-		onPurchaseComplete?.Invoke(new PurchasableItem { Id = askedFor });
+		onPurchaseComplete?.Invoke(new PurchasableItem());
 		askedFor = null;
 	}
 }
