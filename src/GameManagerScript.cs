@@ -182,9 +182,12 @@ public class GameManagerScript : MonoBehaviour
 
                 SoundManagerScript.singleton.PlaySound("click");
 
-                // Save.
-                SaveBest();
-                SaveState();
+                // Save, unless this is a replay, whose board is not the player's game.
+                if (!Common.isReplayModeOn)
+                {
+                    SaveBest();
+                    SaveState();
+                }
 
                 // Start fade.
                 CameraFade.StartAlphaFade(Common.fadeColor, false, 1f, 0f,
@@ -611,9 +614,12 @@ public class GameManagerScript : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            // Save.
-            SaveBest();
-            SaveState();
+            // Save, unless this is a replay, whose board is not the player's game.
+            if (!Common.isReplayModeOn)
+            {
+                SaveBest();
+                SaveState();
+            }
 
             CameraFade.StartAlphaFade(Common.fadeColor, false, 1f, 0f,
                 () => { Application.LoadLevel("MenuScene"); });

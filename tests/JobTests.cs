@@ -198,8 +198,14 @@ public class JobTests : GameTest
 		Engine.Play(2f);
 		Assert.Equal("MenuScene", Engine.sceneName);
 
-		Do("tap ReplayButton", "tap HomeButton");
-		Assert.Equal("MenuScene", Engine.sceneName);
+		// Home and Escape leave a replay and keep the player's saved game.
+		int[] saved = PlayerPrefsX.GetIntArray("BallValues");
+		foreach (string command in new[] { "tap HomeButton", "key escape" })
+		{
+			Do("tap ReplayButton", "wait 1", command);
+			Assert.Equal("MenuScene", Engine.sceneName);
+			Assert.Equal(saved, PlayerPrefsX.GetIntArray("BallValues"));
+		}
 	}
 
 	[Fact]
