@@ -138,11 +138,11 @@ public class GameMenuScript : MonoBehaviour {
 	public void ShareButton() {
 		sharingPanel.SetActive(true);
 		SoundManagerScript.singleton.PlaySound("click");
+		shareButton.interactable = false;
 		if (!FacebookHandler.singleton.IsLogged)
 			FacebookHandler.singleton.Login();
 		else
 			Share();
-		shareButton.interactable = false;
 	}
 
 	IEnumerator EnableInput(float delay, bool isEnable) {

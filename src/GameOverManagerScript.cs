@@ -133,11 +133,11 @@ public class GameOverManagerScript : MonoBehaviour
 
                     case "ShareButton":
                         SoundManagerScript.singleton.PlaySound("click");
+                        shareButton.SetActive(false);
                         if (!FacebookHandler.singleton.IsLogged)
                             FacebookHandler.singleton.Login();
                         else
                             Share();
-                        shareButton.SetActive(false);
                         break;
                 }
             }

@@ -19,6 +19,7 @@ public abstract class GameTest
 		PlayerPrefs.DeleteAll();
 		Settings.InitializeSettings();
 		Common.isGamePaused = Common.isResuming = Common.isReplayModeOn = false;
+		GameManagerScript.singleton = null;
 		FB.IsInitialized = FB.IsLoggedIn = false;
 		FB.error = null;
 		Scenes.Register();

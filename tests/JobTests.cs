@@ -237,6 +237,11 @@ public class JobTests : GameTest
 	[Fact]
 	public void ShareLogsInPostsAndRestoresTheButton()
 	{
+		// Before any game the menu's share fails at once, logged in or not, and the button comes back.
+		Load("MenuScene");
+		Do("tap MenuShareButton", "tap MenuShareButton");
+		Assert.True(GameObject.Find("MenuShareButton").GetComponent<Button>().interactable && !IsActive("SharingPanel"));
+
 		Resume(new[] { 1, 1 });
 		Do("swipe right");
 		var shareButton = GameManagerScript.singleton.popupShareButton;
