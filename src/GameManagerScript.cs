@@ -91,8 +91,8 @@ public class GameManagerScript : MonoBehaviour
                 // Update text meshes.
                 TextMesh textMesh = go.GetComponent<TextMesh>();
                 // The text stored in each mesh is used as the localization key and replaced by its
-                // translation.
-                textMesh.text = languageManager.GetTextValue(textMesh.text);
+                // translation, where the language has one.
+                textMesh.text = languageManager.GetTextValue(textMesh.text) ?? textMesh.text;
             }
 
             var allText = GameObject.FindObjectsOfType<Text>();

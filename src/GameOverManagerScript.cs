@@ -40,7 +40,7 @@ public class GameOverManagerScript : MonoBehaviour
             foreach (GameObject gameObject in texts)
             {
                 var textMesh = gameObject.GetComponent<TextMesh>();
-                textMesh.text = languageManager.GetTextValue(textMesh.text);
+                textMesh.text = languageManager.GetTextValue(textMesh.text) ?? textMesh.text;
             }
         }
         catch { }

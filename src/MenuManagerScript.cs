@@ -41,7 +41,7 @@ public class MenuManagerScript : MonoBehaviour {
 			var texts = GameObject.FindGameObjectsWithTag("Text");
 			foreach(var text in texts) {
 				var textMesh = text.GetComponent<TextMesh>();
-				textMesh.text = languageManager.GetTextValue(textMesh.text);
+				textMesh.text = languageManager.GetTextValue(textMesh.text) ?? textMesh.text;
 			}
 		} catch {}
 
