@@ -9,7 +9,7 @@ public class ReplayData
 {
 	private int groupId = 0;
 
-	private int currentGroupId = 0;
+	private int currentMoveIndex = 0;
 
 	public ReplayData()
 	{
@@ -49,7 +49,7 @@ public class ReplayData
 		}
 	}
 
-	internal void AddMove(bool newGroup, Vector3 position1, Vector3 position2)
+	internal void AddMove(bool newGroup, Vector3 startPosition, Vector3 destination)
 	{
 		if (newGroup)
 		{
@@ -58,8 +58,8 @@ public class ReplayData
 			this.groupId++;
 		}
 		this._groups.Add(this.groupId);
-		this._startPositions.Add(position1);
-		this._destinations.Add(position2);
+		this._startPositions.Add(startPosition);
+		this._destinations.Add(destination);
 	}
 
 	internal void SaveData()
@@ -72,19 +72,19 @@ public class ReplayData
 
 	internal void LoadData()
 	{
-		int[] intArray = PlayerPrefsX.GetIntArray("ReplayGroups", 0, 0);
-		Vector3[] vector3Array = PlayerPrefsX.GetVector3Array("ReplayStartPositions", Vector3.zero, 0);
-		Vector3[] vector3Array2 = PlayerPrefsX.GetVector3Array("ReplayDestinations", Vector3.zero, 0);
+		int[] groups = PlayerPrefsX.GetIntArray("ReplayGroups", 0, 0);
+		Vector3[] startPositions = PlayerPrefsX.GetVector3Array("ReplayStartPositions", Vector3.zero, 0);
+		Vector3[] destinations = PlayerPrefsX.GetVector3Array("ReplayDestinations", Vector3.zero, 0);
 		// A stored recording with zero or one move leaves the current lists in place.
-		if (vector3Array.Length > 1)
+		if (startPositions.Length > 1)
 		{
-			this._groups = new List<int>(intArray);
-			this._startPositions = new List<Vector3>(vector3Array);
-			this._destinations = new List<Vector3>(vector3Array2);
+			this._groups = new List<int>(groups);
+			this._startPositions = new List<Vector3>(startPositions);
+			this._destinations = new List<Vector3>(destinations);
 		}
 		// Rewinds playback so GetNextMoves starts again from the first move.
 		this.groupId = 0;
-		this.currentGroupId = 0;
+		this.currentMoveIndex = 0;
 	}
 
 	/// <summary>
@@ -94,19 +94,19 @@ public class ReplayData
 	internal List<Move> GetNextMoves()
 	{
 		List<Move> result = new List<Move>();
-		if (this.currentGroupId < this._groups.Count)
+		if (this.currentMoveIndex < this._groups.Count)
 		{
-			int num = this._groups[this.currentGroupId];
+			int groupAtCursor = this._groups[this.currentMoveIndex];
 			do
 			{
 				result.Add(new Move
 				{
-					startPosition = this._startPositions[this.currentGroupId],
-					destination = this._destinations[this.currentGroupId]
+					startPosition = this._startPositions[this.currentMoveIndex],
+					destination = this._destinations[this.currentMoveIndex]
 				});
-				this.currentGroupId++;
+				this.currentMoveIndex++;
 			}
-			while (this.currentGroupId < this._groups.Count && this._groups[this.currentGroupId] == num);
+			while (this.currentMoveIndex < this._groups.Count && this._groups[this.currentMoveIndex] == groupAtCursor);
 		}
 		return result;
 	}
