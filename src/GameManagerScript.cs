@@ -85,8 +85,8 @@ public class GameManagerScript : MonoBehaviour
                 languageManager.ChangeLanguage(currentLanguage);
             }
 
-            var allTextMeshed3D = GameObject.FindGameObjectsWithTag("Text");
-            foreach (GameObject go in allTextMeshed3D)
+            var allTextMeshes = GameObject.FindGameObjectsWithTag("Text");
+            foreach (GameObject go in allTextMeshes)
             {
                 // Update text meshes.
                 TextMesh textMesh = go.GetComponent<TextMesh>();
@@ -307,22 +307,22 @@ public class GameManagerScript : MonoBehaviour
             else
             {
                 // Else check first whether any balls are located within 1.25 units from that point.
-                var collider = Physics2D.OverlapCircleAll(
+                var nearbyBalls = Physics2D.OverlapCircleAll(
                                new Vector2(freePositions[rnd].x, freePositions[rnd].y),
                                1.25f,
                                ballMask.value);
                 // A point with no ball within 1.25 units is rejected, so a new ball only spawns
                 // next to an existing one once fewer than 14 points are free.
-                if (collider != null && collider.Length > 0)
+                if (nearbyBalls != null && nearbyBalls.Length > 0)
                 {
                     // Check whether ball is exactly on that point.
-                    var collider2 = Physics2D.OverlapCircleAll(
+                    var ballsOnPoint = Physics2D.OverlapCircleAll(
                                 new Vector2(freePositions[rnd].x, freePositions[rnd].y),
                                 0.1f,
                                 ballMask.value);
                     // A ball within 0.1 units counts as sitting on the point; that point is
                     // dropped from the free list so the loop cannot pick it again.
-                    if (collider2 == null || collider2.Length == 0)
+                    if (ballsOnPoint == null || ballsOnPoint.Length == 0)
                     {
                         // Ball is not on that point, therefore add position and exit cycle.
                         spawnPosition = freePositions[rnd];
@@ -428,14 +428,14 @@ public class GameManagerScript : MonoBehaviour
         bool isAnyMove = false;
         isInputEnabled = false;
 
-        var _balls = GameObject.FindGameObjectsWithTag("Ball");
-        int skipOne = 0;
+        var balls = GameObject.FindGameObjectsWithTag("Ball");
+        int movedCount = 0;
 
         // The snapshot is taken before any ball moves, so undo restores the board and score from
         // before this swipe.
-        var lastMove = new LastMove(_balls, currentScore);
+        var lastMove = new LastMove(balls, currentScore);
 
-        foreach (var ball in _balls)
+        foreach (var ball in balls)
         {
             // Only balls whose name differs from the instantiated default "Ball(Clone)" are moved,
             // so a freshly spawned ball that has not yet been renamed stays put for this swipe.
@@ -448,8 +448,8 @@ public class GameManagerScript : MonoBehaviour
                     isAnyMove = true;
                     // The first moving ball of a swipe is recorded with the flag true and the rest
                     // with false, so the replay can group one swipe's moves into a single step.
-                    replayData.AddMove(skipOne == 0 ? true : false, ball.transform.position, bs.destination);
-                    skipOne += 1;
+                    replayData.AddMove(movedCount == 0, ball.transform.position, bs.destination);
+                    movedCount += 1;
                 }
             }
         }
@@ -476,8 +476,8 @@ public class GameManagerScript : MonoBehaviour
 
     private void CheckValidMoves()
     {
-        var _balls = GameObject.FindGameObjectsWithTag("Ball");
-        foreach (GameObject ball in _balls)
+        var balls = GameObject.FindGameObjectsWithTag("Ball");
+        foreach (GameObject ball in balls)
         {
             BallScript ballScript = ball.GetComponent<BallScript>();
             if (ballScript != null && ballScript.TryMove())
@@ -542,10 +542,10 @@ public class GameManagerScript : MonoBehaviour
 
     private void DoReplayMoves()
     {
-        var _moves = replayData.GetNextMoves();
-        if (_moves.Count > 0)
+        var moves = replayData.GetNextMoves();
+        if (moves.Count > 0)
         {
-            foreach (Move move in _moves)
+            foreach (Move move in moves)
             {
                 // Check whether this is new ball move
                 if (move.IsSpawn)
@@ -556,15 +556,15 @@ public class GameManagerScript : MonoBehaviour
                 {
                     // This is ball move.
                     SoundManagerScript.singleton.PlaySound("movement");
-                    var test = Physics2D.OverlapCircle(
+                    var movingBall = Physics2D.OverlapCircle(
                                  new Vector2(move.startPosition.x, move.startPosition.y),
                                  0.2f,
                                  ballMask.value);
                     // The moving ball is found by a 0.2 unit overlap at the recorded start; if
                     // none is there, the move is skipped.
-                    if (test != null)
+                    if (movingBall != null)
                     {
-                        BallScript ballScript = test.GetComponent<BallScript>();
+                        BallScript ballScript = movingBall.GetComponent<BallScript>();
                         ballScript.MoveToPosition(move.destination);
                     }
                 }
@@ -633,8 +633,7 @@ public class GameManagerScript : MonoBehaviour
         PlayerPrefs.SetInt("LastTime", timeElapsed);
         PlayerPrefs.SetInt("LastBall", bestBall);
 
-        int _tmpBestBall = PlayerPrefs.GetInt("BestBall", 1);
-        if (bestBall > _tmpBestBall)
+        if (bestBall > PlayerPrefs.GetInt("BestBall", 1))
         {
             PlayerPrefs.SetInt("BestBall", bestBall);
         }
@@ -654,8 +653,8 @@ public class GameManagerScript : MonoBehaviour
         var ballPositions = new List<Vector3>();
         var ballValues = new List<int>();
 
-        var _balls = GameObject.FindGameObjectsWithTag("Ball");
-        foreach (var ball in _balls)
+        var balls = GameObject.FindGameObjectsWithTag("Ball");
+        foreach (var ball in balls)
         {
             ballPositions.Add(ball.transform.position);
             ballValues.Add(ball.GetComponent<BallScript>().ballValue);
@@ -671,8 +670,8 @@ public class GameManagerScript : MonoBehaviour
 
     private void LoadState()
     {
-        var _balls = GameObject.FindGameObjectsWithTag("Ball");
-        foreach (var ball in _balls)
+        var balls = GameObject.FindGameObjectsWithTag("Ball");
+        foreach (var ball in balls)
         {
             Destroy(ball);
         }
@@ -834,9 +833,9 @@ public class GameManagerScript : MonoBehaviour
         if (tapPosition != null)
         {
             // Get tapped object.
-            var test = Physics2D.Raycast(_mainCamera.ScreenToWorldPoint(tapPosition.Value), Vector2.zero);
+            var hit = Physics2D.Raycast(_mainCamera.ScreenToWorldPoint(tapPosition.Value), Vector2.zero);
 
-            if (test.collider != null && test.collider.gameObject.name == "TimeText")
+            if (hit.collider != null && hit.collider.gameObject.name == "TimeText")
             {
                 // Each tap on the time text doubles the speed: 1, 2, 4, 8, 16, then back to 1.
                 if (replaySpeedMultiplier < 16)
