@@ -37,9 +37,9 @@ public class GameOverManagerScript : MonoBehaviour
             }
 
             GameObject[] texts = GameObject.FindGameObjectsWithTag("Text");
-            foreach (GameObject gameObject in texts)
+            foreach (GameObject text in texts)
             {
-                var textMesh = gameObject.GetComponent<TextMesh>();
+                var textMesh = text.GetComponent<TextMesh>();
                 textMesh.text = languageManager.GetTextValue(textMesh.text) ?? textMesh.text;
             }
         }

@@ -68,7 +68,7 @@ public class MenuManagerScript : MonoBehaviour {
 			clickPosition = Input.touches[0].position;
     	
 		if (clickPosition != null) {
-			RaycastHit2D hit = Physics2D.Raycast( (Vector2)_mainCamera.ScreenToWorldPoint(clickPosition.Value),
+			RaycastHit2D hit = Physics2D.Raycast(_mainCamera.ScreenToWorldPoint(clickPosition.Value),
 			                                     Vector2.zero, Mathf.Infinity, buttonMask);
 			
 			if (hit.collider != null) {

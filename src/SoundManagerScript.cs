@@ -12,10 +12,6 @@ public class SoundManagerScript : MonoBehaviour
 
 	private static SoundManagerScript _singleton;
 
-	public SoundManagerScript()
-	{
-	}
-
 	/// <summary>
 	/// Needs a SoundManagerScript already in the loaded scene when first accessed.
 	/// </summary>

@@ -9,10 +9,6 @@ public class UndoManagerScript : MonoBehaviour
 
 	private List<LastMove> moves;
 
-	public UndoManagerScript()
-	{
-	}
-
 	/// <summary>
 	/// The first access creates a fresh GameObject for the manager.
 	/// </summary>
