@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test for each job of shared/JOBS.md, in its order.
+// One test for each thing a player does in the game.
 public class JobTests : GameTest
 {
 	[Fact]
